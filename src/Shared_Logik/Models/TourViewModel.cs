@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Shared_Logik.Enums;
 using Shared_Logik.Interfaces;
 using Shared_Logik.Services;
 

@@ -111,7 +111,7 @@ namespace Shared_Logik.Services
         /// GetUser() must return a user whenever addBearerToken is true; with no stored user this
         /// line throws.
         /// </summary>
-        protected RequestHandler CreateRequest(string ressource, Method httpMethod, bool addBearerToken = true)
+        protected RequestHandler CreateRequest(string ressource, Method httpMethod = Method.GET, bool addBearerToken = true)
         {
             return RequestHandler.CreateRequest(
                 _serviceUrl, 

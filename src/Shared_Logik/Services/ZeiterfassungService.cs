@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using Android.Util;
-using Android.Widget;
 using Newtonsoft.Json;
 using RestSharp;
 using SQLite;

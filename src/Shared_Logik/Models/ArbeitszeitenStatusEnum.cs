@@ -1,0 +1,7 @@
+namespace Shared_Logik.Models
+{
+    public enum ArbeitszeitenStatusEnum
+    {
+        Offen = 0
+    }
+}
