@@ -134,6 +134,8 @@ namespace App_Android {
             
             public const int wochenuebersicht = 2130837530;
             
+            public const int NoPhoto = 2130837531;
+            
             static Drawable() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();
             }
@@ -668,6 +670,68 @@ namespace App_Android {
             
             public const int textViewZETourzeitValue = 2131230954;
             
+            public const int Beschreibung = 2131230982;
+            
+            public const int ButtonSonderfahrtWeiter = 2131230983;
+            
+            public const int ButtonWeiter = 2131230984;
+            
+            public const int Kennzeichen = 2131230985;
+            
+            public const int Niederlassung = 2131230986;
+            
+            public const int addLieferschein = 2131230987;
+            
+            public const int labBDTour = 2131230988;
+            
+            public const int labFahrzeug = 2131230989;
+            
+            public const int lieferscheinList = 2131230990;
+            
+            public const int lieferscheinNr = 2131230991;
+            
+            public const int menuItemEinstellungen = 2131230992;
+            
+            public const int reklamationAnpassenBeschreibung = 2131230993;
+            
+            public const int reklamationAnpassenDatum = 2131230994;
+            
+            public const int reklamationAnpassenImagePreview = 2131230995;
+            
+            public const int reklamationAnpassenLieferscheinButton = 2131230996;
+            
+            public const int reklamationAnpassenLieferscheinnummer = 2131230997;
+            
+            public const int reklamationAnpassenLinkeButton = 2131230998;
+            
+            public const int reklamationAnpassenMenueButton = 2131230999;
+            
+            public const int reklamationAnpassenRechteButton = 2131231000;
+            
+            public const int scan_button = 2131231001;
+            
+            public const int scnKunden = 2131231002;
+            
+            public const int scnTaetigkeiten = 2131231003;
+            
+            public const int scnTouren = 2131231004;
+            
+            public const int searchBDTour = 2131231005;
+            
+            public const int tankenMenuButton = 2131231006;
+            
+            public const int tankenautocomplete = 2131231007;
+            
+            public const int tankendatum = 2131231008;
+            
+            public const int tankendurchschnittVerbrauch = 2131231009;
+            
+            public const int tankenkmStand = 2131231010;
+            
+            public const int tankenkmStandLetzteBetankung = 2131231011;
+            
+            public const int tankenliter = 2131231012;
+            
             static Id() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();
             }
@@ -721,6 +785,12 @@ namespace App_Android {
             public const int zxingscanneractivitylayout = 2130903060;
 
             public const int zxingscannerfragmentlayout = 2130903061;
+            
+            public const int ReklamationLayout = 2130903062;
+            
+            public const int SignInMenu = 2130903063;
+            
+            public const int TankenLayout = 2130903064;
             
             static Layout() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1049,6 +1119,90 @@ namespace App_Android {
             public const int textViewZETourzeitKeineArbeitszeit = 2131099694;
             
             public const int wochenuebersichtKeinWert = 2131099784;
+            
+            public const int Dialog_FirstBDTour = 2131099807;
+            
+            public const int Dialog_QuestionAblehnung = 2131099808;
+            
+            public const int Dialog_QuestionBestaetigung = 2131099809;
+            
+            public const int Dialog_SelectDefaultValue = 2131099810;
+            
+            public const int Dialog_TodayBDTour = 2131099811;
+            
+            public const int Meldung_KeinKunde = 2131099812;
+            
+            public const int Meldung_KeinSonderfahrtBeschreibung = 2131099813;
+            
+            public const int Meldung_KeinSonderfahrtLieferscheine = 2131099814;
+            
+            public const int Meldung_KeineBDTourIDTaetigkeit = 2131099815;
+            
+            public const int Meldung_KeineBewegungsdaten = 2131099816;
+            
+            public const int Meldung_KeineBewegungsdatenAktuell = 2131099817;
+            
+            public const int Meldung_KeineFahrzeugIDBDTour = 2131099818;
+            
+            public const int Meldung_KeineFahrzeugIDTaetigkeit = 2131099819;
+            
+            public const int Meldung_KeineMitarbeiterIDTätigkeit = 2131099820;
+            
+            public const int Meldung_KeineSDTourIDTaetigkeit = 2131099821;
+            
+            public const int Meldung_KeineSonderfahrtDefinition = 2131099822;
+            
+            public const int Meldung_KeineTaetigkeitFahrzeug = 2131099823;
+            
+            public const int Meldung_KeineTaetigkeitFahrzeugAktuell = 2131099824;
+            
+            public const int Meldung_KeineTaetigkeitMitarbeiter = 2131099825;
+            
+            public const int Meldung_KeineTaetigkeitMitarbeiterAktuell = 2131099826;
+            
+            public const int Meldung_KeineTaetigkeitPersonVergabe = 2131099827;
+            
+            public const int Meldung_KeineTaetigkeitTour = 2131099828;
+            
+            public const int Meldung_KeineTaetigkeitTourAktuell = 2131099829;
+            
+            public const int Meldung_SonderfahrtLeererLieferschein = 2131099830;
+            
+            public const int Meldung_SonderfahrtLieferscheinListeFehlt = 2131099831;
+            
+            public const int Meldung_TechnischerFehler = 2131099832;
+            
+            public const int Messages_ResourceLocked_Fahrzeug = 2131099833;
+            
+            public const int Messages_ResourceLocked_SDTour = 2131099834;
+            
+            public const int abbrechen = 2131099835;
+            
+            public const int generierRueckmeldung_BelieferungZeitFehlt = 2131099836;
+            
+            public const int generierRueckmeldung_ReklamationBeschreibungFehlt = 2131099837;
+            
+            public const int generierRueckmeldung_ReklamationFotoFehlt = 2131099838;
+            
+            public const int generierRueckmeldung_ReklamationLieferscheinFehlt = 2131099839;
+            
+            public const int generierRueckmeldung_SpeichernFehlgeschlagen = 2131099840;
+            
+            public const int generierRueckmeldung_TankenBetankungFahrzeugUngueltig = 2131099841;
+            
+            public const int generierRueckmeldung_TankenDatenSpeichernFehlgeschlagen = 2131099842;
+            
+            public const int generierRueckmeldung_TankenDatumUngueltig = 2131099843;
+            
+            public const int generierRueckmeldung_TankenKMStandUngueltig = 2131099844;
+            
+            public const int generierRueckmeldung_TankenLiterUngueltig = 2131099845;
+            
+            public const int menuItemEinstellungen = 2131099846;
+            
+            public const int nichtaktuell_safe_beforeExit = 2131099847;
+            
+            public const int ok = 2131099848;
             
             static String() {
                 global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -5,11 +5,9 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using App_Android.Logiken;
-using Shared_Logik.Database;
 using Shared_Logik.Interfaces;
 using Shared_Logik.Models;
 using Shared_Logik.Services;
-using Shared_Logik.Utils;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -241,6 +239,16 @@ namespace App_Android.Activities
                         }
                     });
             };
+        }
+
+        /// <summary>
+        /// Camera and gallery results go to FotoLogik, which shows the photo in the preview and
+        /// hands back its file name for the complaint.
+        /// </summary>
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            _fotoLogik.OnActivityResult(FindViewById<ImageView>(Resource.Id.reklamationAnpassenImagePreview), SendBroadcast, fotoname => _reklamation.Fotoname = fotoname, requestCode, resultCode, data);
         }
 
         private void RegisterDatePickerDatum()

@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Widget;
 using Newtonsoft.Json;
-using Shared_Logik.Database;
 using Shared_Logik.Interfaces;
 using Shared_Logik.Services;
 using System;
@@ -102,6 +101,14 @@ namespace App_Android.Activities
             }
 
             weiterButton.Click += (sender, e) => StartNextActivity(speichern, true);
+        }
+
+        /// <summary>
+        /// Changes the step that the next button opens.
+        /// </summary>
+        protected void ChangeMenuButtonTarget(Type naechsteActivity)
+        {
+            _naechsteActivity = naechsteActivity;
         }
 
         private void StartMainActivity(bool speichern)

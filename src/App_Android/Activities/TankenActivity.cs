@@ -6,7 +6,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using App_Android.Adapter;
-using Shared_Logik.Utils;
 using Shared_Logik.Interfaces;
 using Shared_Logik.Models;
 using Shared_Logik.Services;

@@ -16,7 +16,6 @@ namespace App_Android.Activities
     using App_Android.Adapter;
     using App_Android.Logiken;
 
-    using Fragmente_Android;
 
     using Shared_Logik.Models;
 

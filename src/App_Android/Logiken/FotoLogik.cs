@@ -42,10 +42,10 @@ namespace App_Android.Logiken
         {
             _context = context;
             _fotoname = fotoname;
-            // The dictionary must contain "foto_maxHeight" and "foto_quality", or a
-            // KeyNotFoundException is thrown. The quality is passed to Bitmap.Compress, which
+            // The dictionary must contain "foto_maxWidth", "foto_maxHeight" and "foto_quality", or
+            // a KeyNotFoundException is thrown. The quality is passed to Bitmap.Compress, which
             // takes 0 to 100.
-            _maxWidth = einstellungen["foto_maxHeight"];
+            _maxWidth = einstellungen["foto_maxWidth"];
             _maxHeight = einstellungen["foto_maxHeight"];
             _compressQuality = einstellungen["foto_quality"];
             _processException = processException;

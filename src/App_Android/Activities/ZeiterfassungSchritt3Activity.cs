@@ -1,0 +1,65 @@
+namespace App_Android.Activities
+{
+    using Android.App;
+    using Android.Content.PM;
+    using Android.OS;
+    using Android.Views;
+    using Android.Widget;
+
+    using App_Android.Logiken;
+
+    using Shared_Logik.Models;
+
+    /// <summary>
+    /// The tour's end: tour end, working end, pause, km at end and the day's kilometres. Saving
+    /// closes the tour and returns to the main menu.
+    /// </summary>
+    [Activity(Label = "Tourende", Theme = "@style/ActionBarTheme", ConfigurationChanges = ConfigChanges.Orientation | ConfigChanges.ScreenSize, WindowSoftInputMode = SoftInput.StateHidden)]
+    public class ZeiterfassungSchritt3Activity : ZeiterfassungBaseActivity
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            SetContentView(Resource.Layout.ZeiterfassungSchritt3);
+            RestoreObjectsFromIntent(null);
+
+            RegisterNavigationButtons(Resource.Id.buttonZESchritt3Weiter, typeof(MainActivity), true, true);
+            RegisterDatePickerDatum();
+            ZeiterfassungArbeitszeitActivity.RegisterTimePicker(this, Resource.Id.textViewZETourendeValue, () => AktuelleTour.TourEnde, zeit => AktuelleTour.TourEnde = zeit);
+            ZeiterfassungArbeitszeitActivity.RegisterTimePicker(this, Resource.Id.textViewZEArbeitsendeValue, () => AktuelleTour.ArbeitszeitEnde, zeit => AktuelleTour.ArbeitszeitEnde = zeit);
+
+            TextView pause = FindViewById<TextView>(Resource.Id.textViewZEPauseValue);
+            pause.Text = AktuelleTour.PauseInMinuten.ToString();
+            pause.Click += (sender, e) => ActivityHelper.NumberPickerDialogPause(this, Resource.Id.textViewZEPauseValue, () => AktuelleTour.Pause, wert => AktuelleTour.Pause = wert);
+
+            RegisterKilometer();
+            HideKeyBoard();
+        }
+
+        private void RegisterKilometer()
+        {
+            var kmTourende = FindViewById<EditText>(Resource.Id.editTextZEKMTourende);
+            var tageskilometer = FindViewById<TextView>(Resource.Id.textViewZETageskilometerValue);
+            kmTourende.Text = AktuelleTour.KilometerStandEnde?.ToString();
+            tageskilometer.Text = AktuelleTour.KilometerTour.ToString();
+            // Empty or non-numeric input clears the reading, so the check reports it missing.
+            kmTourende.AfterTextChanged += (s, e) =>
+            {
+                int wert;
+                AktuelleTour.KilometerStandEnde = int.TryParse(kmTourende.Text, out wert) ? wert : (int?)null;
+                tageskilometer.Text = AktuelleTour.KilometerTour.ToString();
+            };
+        }
+
+        protected override bool ValidiereDaten(bool fehlerausgabe = true)
+        {
+            // Saving from this step closes the tour.
+            AktuelleTour.BDTourAbgeschlossen = true;
+            var result = AktuelleTour.IsValidSchritt3(ServiceZeit, ShowProgressDialog, CloseProgressDialog);
+            if (fehlerausgabe && result != ErgebnisValidierung.OK)
+                ShowAlert(ZeiterfassungArbeitszeitActivity.MeldungValidierung(this, result));
+
+            return result == ErgebnisValidierung.OK;
+        }
+    }
+}
