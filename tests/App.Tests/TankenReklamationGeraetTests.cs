@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Linq;
+using Shared_Logik.Models;
+using Shared_Logik.Services;
+using SkiaSharp;
+using Xunit;
+using ZXing;
+using ZXing.Common;
+
+namespace App.Tests
+{
+    public class TankenReklamationGeraetTests : GeraetTest
+    {
+        private string Bild(string name, int breite, int hoehe, string barcode = null)
+        {
+            var pfad = Path.Combine(Datenordner, name);
+            using var bitmap = new SKBitmap(breite, hoehe);
+            bitmap.Erase(SKColors.LightGray);
+            if (barcode != null)
+            {
+                var matrix = new MultiFormatWriter().encode(barcode, BarcodeFormat.CODE_128, breite, hoehe, new EncodingOptions { Margin = 10 }.Hints);
+                for (int x = 0; x < breite; x++)
+                    for (int y = 0; y < hoehe; y++)
+                        bitmap.SetPixel(x, y, matrix[x, y] ? SKColors.Black : SKColors.White);
+            }
+            using var datei = File.Create(pfad);
+            bitmap.Encode(datei, SKEncodedImageFormat.Jpeg, 90);
+            return pfad;
+        }
+
+        [Fact]
+        public void BetankungZeigtLetztenStandUndVerbrauchUndWirdGespeichert()
+        {
+            Server.Daten.BDTanken.Add(new BD_Tanken { Id = 900, Fuhrpark_Id = 2, KM_Stand_Betankung = 12000, Liter = 50, Zeitstempel = DateTime.Today.AddDays(-7) });
+            Angemeldet();
+            var bildschirm = Aktionen("tap buttonTanken", "type tankenautocomplete HH", "select tankenautocomplete 1",
+                "type tankenkmStand 12650", "tap tankenMenuButton");
+            Assert.Contains("tankenkmStandLetzteBetankung: TextView \"12000 km\"", bildschirm);
+            Assert.Contains("dialog: AlertDialog \"Bitte die getankten Liter eingeben.\"", bildschirm);
+
+            // Comma and dot both count, the last one as the decimal separator.
+            Assert.Contains("tankendurchschnittVerbrauch: TextView \"189,9 Liter\"", Aktionen("yes", "type tankenliter 1.234,5"));
+            Assert.Contains("tankendurchschnittVerbrauch: TextView \"6,9 Liter\"", Aktionen("type tankenliter 45,05"));
+
+            Assert.Contains("== MainActivity", Aktionen("tap tankenMenuButton"));
+            var gespeichert = Server.Daten.BDTanken.Last();
+            Assert.Equal((2, 12650, 45.05m, 12000), (gespeichert.Fuhrpark_Id, gespeichert.KM_Stand_Betankung, gespeichert.Liter, gespeichert.KM_Stand_Letzte_Betankung.Value));
+        }
+
+        [Fact]
+        public void ReklamationMitKamerafotoUndGescanntemLieferscheinWirdGespeichert()
+        {
+            // A complaint belongs to the employee's open tour.
+            var zeit = ServiceManager.GetZeiterfassungService(Server.Angemeldet());
+            var tour = zeit.SpeichereTour(ServerTests.NeueTour(zeit, zeit.DateTimeNow, 1, 1, 1).GetTourdaten());
+            Angemeldet();
+            var bildschirm = Aktionen("tap buttonReklamation", "camera " + Bild("foto.jpg", 4000, 3000), "tap reklamationAnpassenLinkeButton",
+                "camera " + Bild("barcode.jpg", 600, 200, "LS-4711"), "tap reklamationAnpassenLieferscheinButton", "tap reklamationAnpassenMenueButton");
+            Assert.Contains("reklamationAnpassenLieferscheinnummer: EditText \"LS-4711\"", bildschirm);
+            Assert.Contains("dialog: AlertDialog \"Bitte eine Beschreibung eingeben.\"", bildschirm);
+
+            Assert.Contains("== MainActivity", Aktionen("yes", "type reklamationAnpassenBeschreibung Karton eingedrückt", "tap reklamationAnpassenMenueButton"));
+            var reklamation = Server.Daten.BDReklamationen.Single();
+            Assert.Equal(("Karton eingedrückt", "LS-4711", tour.Tour.Id), (reklamation.Beschreibung, reklamation.Lieferscheinnummer, reklamation.BD_Touren_Id));
+            using var foto = SKBitmap.Decode(Server.Daten.Reklamationsfotos[reklamation.Fotoname].FileData);
+            Assert.Equal((1024, 768), (foto.Width, foto.Height));
+        }
+    }
+}
