@@ -1,7 +1,11 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
+using SkiaSharp;
 using StandIn;
 using Xunit;
+using ZXing;
+using ZXing.Common;
 
 namespace App.Tests
 {
@@ -42,6 +46,25 @@ namespace App.Tests
             return Aktionen("menu menuItemEinstellungen", "type editTextEinstellungenUrl " + Server.Url,
                 "tap buttonEinstellungenSpeichern", "yes",
                 "type editTextSignInBenutzername " + benutzer, "type editTextSignInPasswort " + passwort, "tap buttonLogin");
+        }
+
+        /// <summary>
+        /// A picture for the device's camera or gallery, in the data folder: plain grey, or the
+        /// given text as a CODE 128 barcode.
+        /// </summary>
+        protected string Bild(string name, int breite, int hoehe, string barcode = null)
+        {
+            using var bitmap = new SKBitmap(new SKImageInfo(breite, hoehe, SKColorType.Bgra8888, SKAlphaType.Premul));
+            bitmap.Erase(SKColors.LightGray);
+            if (barcode != null)
+            {
+                var pixel = new BarcodeWriterPixelData { Format = BarcodeFormat.CODE_128, Options = new EncodingOptions { Width = breite, Height = hoehe, Margin = 20 } }.Write(barcode);
+                Marshal.Copy(pixel.Pixels, 0, bitmap.GetPixels(), pixel.Pixels.Length);
+            }
+            var pfad = Path.Combine(Datenordner, name);
+            using (var datei = File.Create(pfad))
+                bitmap.Encode(datei, SKEncodedImageFormat.Jpeg, 90);
+            return pfad;
         }
 
         public void Dispose()

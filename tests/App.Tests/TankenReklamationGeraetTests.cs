@@ -1,34 +1,14 @@
 using System;
-using System.IO;
 using System.Linq;
 using Shared_Logik.Models;
 using Shared_Logik.Services;
 using SkiaSharp;
 using Xunit;
-using ZXing;
-using ZXing.Common;
 
 namespace App.Tests
 {
     public class TankenReklamationGeraetTests : GeraetTest
     {
-        private string Bild(string name, int breite, int hoehe, string barcode = null)
-        {
-            var pfad = Path.Combine(Datenordner, name);
-            using var bitmap = new SKBitmap(breite, hoehe);
-            bitmap.Erase(SKColors.LightGray);
-            if (barcode != null)
-            {
-                var matrix = new MultiFormatWriter().encode(barcode, BarcodeFormat.CODE_128, breite, hoehe, new EncodingOptions { Margin = 10 }.Hints);
-                for (int x = 0; x < breite; x++)
-                    for (int y = 0; y < hoehe; y++)
-                        bitmap.SetPixel(x, y, matrix[x, y] ? SKColors.Black : SKColors.White);
-            }
-            using var datei = File.Create(pfad);
-            bitmap.Encode(datei, SKEncodedImageFormat.Jpeg, 90);
-            return pfad;
-        }
-
         [Fact]
         public void BetankungZeigtLetztenStandUndVerbrauchUndWirdGespeichert()
         {

@@ -1,13 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using Shared_Logik.Services;
-using SkiaSharp;
 using TransportApi;
 using Xunit;
-using ZXing;
-using ZXing.Common;
 
 namespace App.Tests
 {
@@ -17,24 +12,13 @@ namespace App.Tests
     /// </summary>
     public class ZeiterfassungGeraetTests : GeraetTest
     {
-        private string Barcode(string text)
-        {
-            var pixel = new BarcodeWriterPixelData { Format = BarcodeFormat.CODE_128, Options = new EncodingOptions { Width = 600, Height = 200, Margin = 20 } }.Write(text);
-            using var bitmap = new SKBitmap(new SKImageInfo(pixel.Width, pixel.Height, SKColorType.Bgra8888, SKAlphaType.Premul));
-            Marshal.Copy(pixel.Pixels, 0, bitmap.GetPixels(), pixel.Pixels.Length);
-            var pfad = Path.Combine(Datenordner, text + ".png");
-            using (var datei = File.Create(pfad))
-                bitmap.Encode(datei, SKEncodedImageFormat.Png, 100);
-            return pfad;
-        }
-
         [Fact]
         public void TourWirdVonSchritt1BisSchritt3MitFotoAbgeschlossen()
         {
             Angemeldet();
             Aktionen("tap buttonTourZeiterfassung", "select scnTaetigkeiten 1", "select scnKunden 2", "type Kennzeichen HH", "select Kennzeichen 0", "select scnTouren 1", "tap ButtonWeiter", "yes",
                 "tap textViewZEArbeitsbeginnValue", "time 06:00", "tap textViewZETourbeginnValue", "time 06:30", "type editTextZEKMTourbeginn 1000", "type editTextZEKundenanzahl 5",
-                "camera " + Barcode("BELADUNG"), "tap buttonZEFoto", "tap buttonZESchritt2Weiter",
+                "camera " + Bild("beladung.jpg", 800, 600), "tap buttonZEFoto", "tap buttonZESchritt2Weiter",
                 "tap textViewZETourendeValue", "time 14:00", "tap textViewZEArbeitsendeValue", "time 14:30");
             Assert.Contains("dialog: AlertDialog \"Bitte den Kilometerstand bei Tourende eingeben.\"", Aktionen("tap buttonZESchritt3Weiter"));
             Assert.Contains("textViewZETageskilometerValue: TextView \"250\"", Aktionen("yes", "type editTextZEKMTourende 1250"));
@@ -54,7 +38,7 @@ namespace App.Tests
             Aktionen("tap buttonTourZeiterfassung", "select scnTaetigkeiten 1", "select scnKunden 2", "type Kennzeichen HH", "select Kennzeichen 0", "select scnTouren 3", "tap ButtonWeiter", "yes");
             Assert.Contains("dialog: AlertDialog \"Bitte eine Beschreibung der Sonderfahrt eingeben.\"", Aktionen("tap ButtonSonderfahrtWeiter"));
             Assert.Contains("== ZeiterfassungSchritt2Activity", Aktionen("yes", "type Beschreibung Getränke zum Fest", "type lieferscheinNr LS-1001", "tap addLieferschein",
-                "camera " + Barcode("LS-778899"), "tap scan_button", "tap addLieferschein", "tap ButtonSonderfahrtWeiter"));
+                "camera " + Bild("lieferschein.jpg", 600, 200, "LS-778899"), "tap scan_button", "tap addLieferschein", "tap ButtonSonderfahrtWeiter"));
             Assert.Equal(new[] { "LS-1001", "LS-778899" }, Server.Daten.BDLieferscheine.Select(l => l.Barcode).OrderBy(b => b));
         }
 

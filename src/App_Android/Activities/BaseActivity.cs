@@ -1,6 +1,9 @@
 using Android.App;
 using Android.OS;
 using Android.Views;
+using Android.Widget;
+using App_Android.Fragments;
+using App_Android.Logiken;
 using Shared_Logik.Interfaces;
 using Shared_Logik.Services;
 using System;
@@ -93,6 +96,24 @@ namespace App_Android.Activities
                     _progressDialog = null;
                 }
             });
+        }
+
+        /// <summary>
+        /// Shows the time in the text view; a tap opens the time picker on it.
+        /// </summary>
+        protected void RegisterTimePicker(int textViewId, Func<TimeSpan?> getZeit, Action<TimeSpan?> setZeit)
+        {
+            TextView zeitTextView = FindViewById<TextView>(textViewId);
+            zeitTextView.Text = ActivityHelper.TimespanToString(getZeit());
+            zeitTextView.Click += (sender, e) =>
+            {
+                TimePickerFragment fragment = TimePickerFragment.NewInstance(zeit =>
+                {
+                    setZeit(zeit.TimeOfDay);
+                    zeitTextView.Text = ActivityHelper.TimespanToString(zeit.TimeOfDay);
+                }, () => getZeit().HasValue ? DateTime.Today.Add(getZeit().Value) : (DateTime?)null);
+                fragment.Show(FragmentManager, TimePickerFragment.TAG);
+            };
         }
 
         protected void HideKeyBoard()

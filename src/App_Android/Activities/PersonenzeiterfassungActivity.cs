@@ -147,21 +147,6 @@ namespace App_Android.Activities
                 ActivityHelper.NumberPickerDialogPause(this, Resource.Id.textViewPZEPauseValue, () => arbeitszeit.Pause, pause => arbeitszeit.Pause = pause);
         }
 
-        private void RegisterTimePicker(int textViewId, Func<TimeSpan?> getZeit, Action<TimeSpan?> setZeit)
-        {
-            TextView textView = FindViewById<TextView>(textViewId);
-            textView.Text = ActivityHelper.TimespanToString(getZeit());
-            textView.Click += (sender, e) =>
-            {
-                TimePickerFragment fragment = TimePickerFragment.NewInstance(zeit =>
-                {
-                    setZeit(zeit.TimeOfDay);
-                    textView.Text = ActivityHelper.TimespanToString(zeit.TimeOfDay);
-                }, () => getZeit().HasValue ? _personenzeit.Arbeitszeit.Datum.Date.Add(getZeit().Value) : (DateTime?)null);
-                fragment.Show(FragmentManager, TimePickerFragment.TAG);
-            };
-        }
-
         private void RegisterNavigationButtons()
         {
             FindViewById<Button>(Resource.Id.buttonPZEMenu).Click += (sender, e) => ZeigeMenu();

@@ -62,6 +62,107 @@ namespace App_Android.Activities
         }
 
         /// <summary>
+        /// True for OK; otherwise, with fehlerausgabe, the result's message is shown.
+        /// </summary>
+        protected bool PruefeErgebnis(ErgebnisValidierung result, bool fehlerausgabe)
+        {
+            if (fehlerausgabe && result != ErgebnisValidierung.OK)
+                ShowAlert(MeldungValidierung(result));
+
+            return result == ErgebnisValidierung.OK;
+        }
+
+        /// <summary>
+        /// The message for a result of IsValidArbeitszeit, IsValidSchritt2 or IsValidSchritt3. An
+        /// unknown result gives the technical error text with the enum's number.
+        /// </summary>
+        private string MeldungValidierung(ErgebnisValidierung result)
+        {
+            int meldung;
+            switch (result)
+            {
+                case ErgebnisValidierung.ArbeitszeitObjektFehlt:
+                    meldung = Resource.String.alertValidierungArbeitszeitObjektFehlt;
+                    break;
+                case ErgebnisValidierung.ArbeitszeitDatumUngueltig:
+                    meldung = Resource.String.alertValidierungArbeitszeitDatumUngueltig;
+                    break;
+                case ErgebnisValidierung.KeinArbeitszeitBeginn:
+                    meldung = Resource.String.alertValidierungKeinArbeitszeitBeginn;
+                    break;
+                case ErgebnisValidierung.ArbeitszeitBeginnUngueltig:
+                    meldung = Resource.String.alertValidierungArbeitszeitBeginnUngueltig;
+                    break;
+                case ErgebnisValidierung.ArbeitszeitKeineMitarbeiterID:
+                    meldung = Resource.String.alertValidierungArbeitszeitKeineMitarbeiterID;
+                    break;
+                case ErgebnisValidierung.ArbeitszeitAnfangKleinerEnde:
+                    meldung = Resource.String.alertValidierungArbeitszeitAnfangKleinerEnde;
+                    break;
+                case ErgebnisValidierung.ArbeitszeitEndeKleinerAnfang:
+                    meldung = Resource.String.alertValidierungArbeitszeitEndeKleinerAnfang;
+                    break;
+                case ErgebnisValidierung.KeinDatumTourBeginn:
+                    meldung = Resource.String.alertValidierungKeinDatumTourBeginn;
+                    break;
+                case ErgebnisValidierung.DatumTourBeginnUngueltig:
+                    meldung = Resource.String.alertValidierungDatumTourBeginnUngueltig;
+                    break;
+                case ErgebnisValidierung.DatumTourBeginnKleinerArbeitszeitBeginn:
+                    meldung = Resource.String.alertValidierungDatumTourBeginnKleinerArbeitszeitBeginn;
+                    break;
+                case ErgebnisValidierung.KeinKMTourBeginn:
+                    meldung = Resource.String.alertValidierungKeinKMTourBeginn;
+                    break;
+                case ErgebnisValidierung.KMTourBeginnUngueltig:
+                    meldung = Resource.String.alertValidierungKMTourBeginnUngueltig;
+                    break;
+                case ErgebnisValidierung.KundenanzahlUngueltig:
+                    meldung = Resource.String.alertValidierungKundenanzahlUngueltig;
+                    break;
+                case ErgebnisValidierung.BeladefotoListeFehlt:
+                    meldung = Resource.String.alertValidierungBeladefotoListeFehlt;
+                    break;
+                case ErgebnisValidierung.KeineBeladefotos:
+                    meldung = Resource.String.alertValidierungKeineBeladefotos;
+                    break;
+                case ErgebnisValidierung.KeinArbeitszeitEnde:
+                    meldung = Resource.String.alertValidierungKeinArbeitszeitEnde;
+                    break;
+                case ErgebnisValidierung.ArbeitszeitEndeUngueltig:
+                    meldung = Resource.String.alertValidierungArbeitszeitEndeUngueltig;
+                    break;
+                case ErgebnisValidierung.KeinDatumTourEnde:
+                    meldung = Resource.String.alertValidierungKeinDatumTourEnde;
+                    break;
+                case ErgebnisValidierung.DatumTourEndeUngueltig:
+                    meldung = Resource.String.alertValidierungDatumTourEndeUngueltig;
+                    break;
+                case ErgebnisValidierung.DatumTourEndeGroesserArbeitszeitEnde:
+                    meldung = Resource.String.alertValidierungDatumTourEndeGroesserArbeitszeitEnde;
+                    break;
+                case ErgebnisValidierung.DatumTourBeginnKleinerTourEnde:
+                    meldung = Resource.String.alertValidierungDatumTourBeginnKleinerTourEnde;
+                    break;
+                case ErgebnisValidierung.DatumTourEndeKleinerTourBeginn:
+                    meldung = Resource.String.alertValidierungDatumTourEndeKleinerTourBeginn;
+                    break;
+                case ErgebnisValidierung.KeinKMTourEnde:
+                    meldung = Resource.String.alertValidierungKeinKMTourEnde;
+                    break;
+                case ErgebnisValidierung.KMTourEndeUngültig:
+                    meldung = Resource.String.alertValidierungKMTourEndeUngültig;
+                    break;
+                case ErgebnisValidierung.KMTourEndeKleinerKMTourBeginn:
+                    meldung = Resource.String.alertValidierungKMTourEndeKleinerKMTourBeginn;
+                    break;
+                default:
+                    return string.Format("{0}: {1}", Resources.GetString(Resource.String.Meldung_TechnischerFehler), (int)result);
+            }
+            return Resources.GetString(meldung);
+        }
+
+        /// <summary>
         /// Shows the tour date in textViewZEDatum; a tap opens the date picker on it.
         /// </summary>
         protected void RegisterDatePickerDatum()

@@ -50,8 +50,8 @@ namespace App_Android.Activities
                 {
                     RegisterNavigationButtons(Resource.Id.buttonZESchritt2Weiter, typeof(ZeiterfassungSchritt3Activity), true, true);
                     RegisterDatePickerDatum();
-                    ZeiterfassungArbeitszeitActivity.RegisterTimePicker(this, Resource.Id.textViewZEArbeitsbeginnValue, () => AktuelleTour.ArbeitszeitBeginn, zeit => AktuelleTour.ArbeitszeitBeginn = zeit);
-                    ZeiterfassungArbeitszeitActivity.RegisterTimePicker(this, Resource.Id.textViewZETourbeginnValue, () => AktuelleTour.TourBeginn, zeit => AktuelleTour.TourBeginn = zeit);
+                    RegisterTimePicker(Resource.Id.textViewZEArbeitsbeginnValue, () => AktuelleTour.ArbeitszeitBeginn, zeit => AktuelleTour.ArbeitszeitBeginn = zeit);
+                    RegisterTimePicker(Resource.Id.textViewZETourbeginnValue, () => AktuelleTour.TourBeginn, zeit => AktuelleTour.TourBeginn = zeit);
                     RegisterEingaben(showEinheiten);
                     RegisterBeladefotos(einstellungenFoto);
                     CloseProgressDialog();
@@ -129,11 +129,7 @@ namespace App_Android.Activities
         protected override bool ValidiereDaten(bool fehlerausgabe = true)
         {
             AktuelleTour.BDTourAbgeschlossen = false;
-            var result = AktuelleTour.IsValidSchritt2(ServiceZeit, ShowProgressDialog, CloseProgressDialog);
-            if (fehlerausgabe && result != ErgebnisValidierung.OK)
-                ShowAlert(ZeiterfassungArbeitszeitActivity.MeldungValidierung(this, result));
-
-            return result == ErgebnisValidierung.OK;
+            return PruefeErgebnis(AktuelleTour.IsValidSchritt2(ServiceZeit, ShowProgressDialog, CloseProgressDialog), fehlerausgabe);
         }
 
         /// <summary>
@@ -165,43 +161,6 @@ namespace App_Android.Activities
 
             _fotoLogik.OnActivityResult(SendBroadcast, fotoname => AktuelleTour.AddBeladefoto(fotoname), requestCode, resultCode, data);
             ActivityHelper.SetListViewSize(fotoListView, adapter);
-        }
-
-        /// <summary>
-        /// Shows the given photo list itself by file name. GetItemId is the photo's Id, as
-        /// RemoveBeladefoto needs.
-        /// </summary>
-        private class BeladefotoAdapter : NamenAdapter<BD_Beladefotos>
-        {
-            private IList<BD_Beladefotos> _beladefotos;
-
-            public BeladefotoAdapter(Context context, int textViewResourceId, IList<BD_Beladefotos> beladefotos) : base(context, textViewResourceId, beladefotos)
-            {
-                _beladefotos = beladefotos;
-            }
-
-            public override int Count => _beladefotos.Count;
-
-            public override long GetItemId(int position)
-            {
-                return _beladefotos[position].Id;
-            }
-
-            protected override BD_Beladefotos GetEintrag(int position)
-            {
-                return _beladefotos[position];
-            }
-
-            protected override string GetName(BD_Beladefotos item)
-            {
-                return item?.Name;
-            }
-
-            public void ChangeList(IList<BD_Beladefotos> beladefotos)
-            {
-                _beladefotos = beladefotos;
-                NotifyDataSetChanged();
-            }
         }
     }
 }

@@ -25,8 +25,8 @@ namespace App_Android.Activities
 
             RegisterNavigationButtons(Resource.Id.buttonZESchritt3Weiter, typeof(MainActivity), true, true);
             RegisterDatePickerDatum();
-            ZeiterfassungArbeitszeitActivity.RegisterTimePicker(this, Resource.Id.textViewZETourendeValue, () => AktuelleTour.TourEnde, zeit => AktuelleTour.TourEnde = zeit);
-            ZeiterfassungArbeitszeitActivity.RegisterTimePicker(this, Resource.Id.textViewZEArbeitsendeValue, () => AktuelleTour.ArbeitszeitEnde, zeit => AktuelleTour.ArbeitszeitEnde = zeit);
+            RegisterTimePicker(Resource.Id.textViewZETourendeValue, () => AktuelleTour.TourEnde, zeit => AktuelleTour.TourEnde = zeit);
+            RegisterTimePicker(Resource.Id.textViewZEArbeitsendeValue, () => AktuelleTour.ArbeitszeitEnde, zeit => AktuelleTour.ArbeitszeitEnde = zeit);
 
             TextView pause = FindViewById<TextView>(Resource.Id.textViewZEPauseValue);
             pause.Text = AktuelleTour.PauseInMinuten.ToString();
@@ -55,11 +55,7 @@ namespace App_Android.Activities
         {
             // Saving from this step closes the tour.
             AktuelleTour.BDTourAbgeschlossen = true;
-            var result = AktuelleTour.IsValidSchritt3(ServiceZeit, ShowProgressDialog, CloseProgressDialog);
-            if (fehlerausgabe && result != ErgebnisValidierung.OK)
-                ShowAlert(ZeiterfassungArbeitszeitActivity.MeldungValidierung(this, result));
-
-            return result == ErgebnisValidierung.OK;
+            return PruefeErgebnis(AktuelleTour.IsValidSchritt3(ServiceZeit, ShowProgressDialog, CloseProgressDialog), fehlerausgabe);
         }
     }
 }
