@@ -70,6 +70,7 @@ namespace App.Tests
         public void Dispose()
         {
             Server.Dispose();
+            try { Directory.Delete(Datenordner, true); } catch (IOException) { }
         }
     }
 }
