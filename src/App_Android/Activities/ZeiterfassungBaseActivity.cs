@@ -3,6 +3,7 @@ using Android.Content;
 using Android.OS;
 using Android.Widget;
 using App_Android.Fragments;
+using App_Android.Logiken;
 using Shared_Logik.Interfaces;
 using Shared_Logik.Models;
 using Shared_Logik.Services;
@@ -178,6 +179,16 @@ namespace App_Android.Activities
                 }, () => AktuelleTour.TourDatum);
                 fragment.Show(FragmentManager, DatePickerFragment.TAG);
             };
+        }
+
+        /// <summary>
+        /// Shows the pause in textViewZEPauseValue; a tap opens the pause picker on it.
+        /// </summary>
+        protected void RegisterPausePicker()
+        {
+            TextView pause = FindViewById<TextView>(Resource.Id.textViewZEPauseValue);
+            pause.Text = AktuelleTour.PauseInMinuten.ToString();
+            pause.Click += (sender, e) => ActivityHelper.NumberPickerDialogPause(this, Resource.Id.textViewZEPauseValue, () => AktuelleTour.Pause, wert => AktuelleTour.Pause = wert);
         }
 
         protected override TourModel SpeichereDaten(TourModel model)

@@ -6,7 +6,6 @@ namespace App_Android.Activities
     using Android.Views;
     using Android.Widget;
 
-    using App_Android.Logiken;
 
     using Shared_Logik.Models;
 
@@ -28,9 +27,7 @@ namespace App_Android.Activities
             RegisterTimePicker(Resource.Id.textViewZETourendeValue, () => AktuelleTour.TourEnde, zeit => AktuelleTour.TourEnde = zeit);
             RegisterTimePicker(Resource.Id.textViewZEArbeitsendeValue, () => AktuelleTour.ArbeitszeitEnde, zeit => AktuelleTour.ArbeitszeitEnde = zeit);
 
-            TextView pause = FindViewById<TextView>(Resource.Id.textViewZEPauseValue);
-            pause.Text = AktuelleTour.PauseInMinuten.ToString();
-            pause.Click += (sender, e) => ActivityHelper.NumberPickerDialogPause(this, Resource.Id.textViewZEPauseValue, () => AktuelleTour.Pause, wert => AktuelleTour.Pause = wert);
+            RegisterPausePicker();
 
             RegisterKilometer();
             HideKeyBoard();
