@@ -49,7 +49,6 @@ namespace App.Tests
             Assert.False(signIn.SignIn("fahrer1", "falsch"));
             Assert.True(signIn.SignIn("fahrer1", "geheim1"));
             Assert.Equal(1, signIn.MitarbeiterId);
-            Assert.Equal("Anna Berger", signIn.Mitarbeiter);
             signIn.CheckSignInState();
             Assert.True(signIn.IsSignIn);
         }

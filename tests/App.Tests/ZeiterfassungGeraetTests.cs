@@ -27,8 +27,10 @@ namespace App.Tests
             var tour = Server.Daten.BDTouren.Single();
             Assert.Equal((Datenbestand.Abgeschlossen, 1250), (tour.StatusId, tour.KM_Stand_Tourende.Value));
             Assert.NotEmpty(Server.Daten.Beladefotos[Server.Daten.BDBeladefotos.Single(f => f.BD_Touren_Id == tour.Id).Name].FileData);
-            // A new tour offers the vehicle again.
-            Assert.Contains("dropdown=[\"HH-TR 101\"", Aktionen("tap buttonTourZeiterfassung", "select scnTaetigkeiten 1", "type Kennzeichen HH"));
+            // A new tour starts from the closed tour's activity, customer, vehicle and tour.
+            var schritt1 = Aktionen("tap buttonTourZeiterfassung");
+            Assert.All(new[] { "scnTaetigkeiten: Spinner selection=1", "scnKunden: Spinner selection=2", "Kennzeichen: AutoCompleteTextView \"HH-TR 101\"", "scnTouren: Spinner selection=1" },
+                zeile => Assert.Contains(zeile, schritt1));
         }
 
         [Fact]

@@ -195,7 +195,12 @@ namespace App_Android.Activities
         {
             TourModel gespeichert = ServiceZeit.SpeichereTour(model);
             if (gespeichert != null)
+            {
                 AktuelleTour.SetTourdaten(gespeichert);
+                ServiceZeit.SetLetzteTourdaten(AktuelleTour.TätigkeitId, AktuelleTour.KundenId, AktuelleTour.TourId);
+                if (AktuelleTour.FahrzeugId.HasValue)
+                    ServiceFahrzeug.SetLetztesFahrzeug(AktuelleTour.FahrzeugId.Value);
+            }
             return gespeichert;
         }
 

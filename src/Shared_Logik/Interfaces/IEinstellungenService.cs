@@ -8,8 +8,6 @@ namespace Shared_Logik.Interfaces
 
         string GetLetztenBenutzer();
 
-        bool SpeichereAktuellenBenutzer(string benutzername);
-
         bool SpeichereApiUrl(string apiUrl);
 
         Tuple<int, int> GetHttpTimeouts();

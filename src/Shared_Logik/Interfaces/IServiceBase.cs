@@ -15,24 +15,10 @@ namespace Shared_Logik.Interfaces
 
         int MitarbeiterId { get; }
 
-        string Mitarbeiter { get; }
-
         bool IsSignIn { get; }
-
-        string LastError { get; }
 
         int AppVersionCode { get; }
 
-        Dictionary<string, Tuple<bool, DateTime?>> IsAktualisierungErforderlich();
-
-        Tuple<bool, DateTime?> IsAktualisierungErforderlich(string datakey);
-
-        void ResetAktualisierungszeitpunkt(string datakey = null);
-
-        void SetAktualisierungszeitpunkt(string datakey, DateTime letzteAktualisierung);
-
         void ProcessError(Exception exception, string praefix = null);
-
-        void ProcessError(ErrorModel model);
     }
 }

@@ -8,8 +8,6 @@ namespace Shared_Logik.Interfaces
     {
         bool ShowVerladeeinheiten(int kundeId);
 
-        SD_Kunden_Kostentraeger GetKunden(int kundenKostenträgerId);
-
         IList<SD_Kunden_Kostentraeger> GetKunden();
 
         int? GetOffeneTourId(int mitarbeiterId);
