@@ -1,6 +1,4 @@
-using Shared_Logik.Models;
 using System;
-using System.Collections.Generic;
 
 namespace Shared_Logik.Interfaces
 {
