@@ -1,6 +1,6 @@
 // Stand-in for the transport company's REST server that Shared_Logik calls below "api/": every
 // route its services use, with the meaning they give it. Bearer tokens are checked on every route
-// but "token" and "AppVersionCode"; the data lives in memory (Datenbestand), seeded from
+// but "token", "AppVersionCode" and "AppFehler"; the data lives in memory (Datenbestand), seeded from
 // seed.json. JSON in and out is written and read by Newtonsoft, as the app does.
 // Start: dotnet run --project stubs/TransportApi -- --urls http://127.0.0.1:5080
 using System;
@@ -35,7 +35,8 @@ namespace TransportApi
             builder.Services.AddSingleton(db);
             var app = builder.Build();
 
-            // One request at a time; each route but token and AppVersionCode needs a known token.
+            // One request at a time; each route but token, AppVersionCode and AppFehler (error
+            // reports come before sign-in too) needs a known token.
             var sperre = new SemaphoreSlim(1);
             app.Use(async (context, next) =>
             {
@@ -45,6 +46,7 @@ namespace TransportApi
                     var pfad = context.Request.Path.Value ?? string.Empty;
                     var token = context.Request.Headers.Authorization.ToString();
                     if (!pfad.Equals("/api/token", StringComparison.OrdinalIgnoreCase) && !pfad.Equals("/api/AppVersionCode", StringComparison.OrdinalIgnoreCase)
+                        && !pfad.Equals("/api/AppFehler", StringComparison.OrdinalIgnoreCase)
                         && !(token.StartsWith("Bearer ") && db.Tokens.ContainsKey(token.Substring(7))))
                         context.Response.StatusCode = StatusCodes.Status401Unauthorized;
                     else

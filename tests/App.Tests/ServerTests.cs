@@ -51,6 +51,11 @@ namespace App.Tests
             Assert.Equal(1, signIn.MitarbeiterId);
             signIn.CheckSignInState();
             Assert.True(signIn.IsSignIn);
+
+            // Another driver signing in over the stored user: the token still validates for them.
+            Assert.True(signIn.SignIn("fahrer2", "geheim2"));
+            signIn.CheckSignInState();
+            Assert.True(signIn.IsSignIn);
         }
 
         [Fact]

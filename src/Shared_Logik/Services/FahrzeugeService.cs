@@ -67,7 +67,7 @@ namespace Shared_Logik.Services
             requestFahrzeuge.Request.AddUrlSegment("id", idString);
             var responseFahrzeuge = RequestHandler.ExecuteRequest(requestFahrzeuge, ProcessError, "GetBlockierteFahrzeuge");
             if (ProcessRestAPIResponse(responseFahrzeuge, false, "GetBlockierteFahrzeuge"))
-                return RequestHandler.GetResponseContent<List<int>>(responseFahrzeuge, ProcessError, "GetBlockierteFahrzeuge");
+                return RequestHandler.GetResponseContent<List<int>>(responseFahrzeuge, ProcessError, "GetBlockierteFahrzeuge") ?? new List<int>();
             return new List<int>();
         }
 

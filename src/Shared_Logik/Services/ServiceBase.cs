@@ -331,7 +331,7 @@ namespace Shared_Logik.Services
                 model.EmployeeId = MitarbeiterId;
                 model.Timestamp = DateTime.Now;
                 var ressource = "AppFehler";
-                var request = CreateRequest(ressource, Method.POST);
+                var request = CreateRequest(ressource, Method.POST, IsSignIn);
                 request.Request.AddNewtonsoftJsonBody(model);
                 var response = RequestHandler.ExecuteRequest(request, ProcessError, nameof(ProcessError));
             }

@@ -111,6 +111,7 @@ namespace Shared_Logik.Services
                     }
                     else
                     {
+                        user.Username = loginModel.userName;
                         user.SignInToken = loginModel.access_token;
                         user.MitarbeiterId = mitarbeiter.Id;
                         user.Vorname = mitarbeiter.Vorname;

@@ -236,7 +236,7 @@ namespace Shared_Logik.Services
             requestHandler.Request.AddUrlSegment("id", id);
             var restResponse = RequestHandler.ExecuteRequest(requestHandler, ProcessError, nameof(GetBlockierteSDTouren));
             if (ProcessRestAPIResponse(restResponse, false, nameof(GetBlockierteSDTouren)))
-                return RequestHandler.GetResponseContent<List<int>>(restResponse, ProcessError, nameof(GetBlockierteSDTouren));
+                return RequestHandler.GetResponseContent<List<int>>(restResponse, ProcessError, nameof(GetBlockierteSDTouren)) ?? new List<int>();
 
             return new List<int>();
         }
