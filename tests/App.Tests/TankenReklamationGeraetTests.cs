@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Shared_Logik.Models;
 using Shared_Logik.Services;
@@ -40,7 +41,12 @@ namespace App.Tests
             Assert.Contains("reklamationAnpassenLieferscheinnummer: EditText \"LS-4711\"", bildschirm);
             Assert.Contains("dialog: AlertDialog \"Bitte eine Beschreibung eingeben.\"", bildschirm);
 
-            Assert.Contains("== MainActivity", Aktionen("yes", "type reklamationAnpassenBeschreibung Karton eingedrückt", "tap reklamationAnpassenMenueButton"));
+            // A photo that can't be read at saving fails the save, and a second try goes through.
+            var datei = Directory.GetFiles(Path.Combine(Datenordner, "sdcard", "Pictures"), "Reklamation_*", SearchOption.AllDirectories).Single();
+            File.Move(datei, datei + ".weg");
+            Assert.Contains("dialog: AlertDialog \"Die Daten konnten nicht gespeichert werden.\"", Aktionen("yes", "type reklamationAnpassenBeschreibung Karton eingedrückt", "tap reklamationAnpassenMenueButton"));
+            File.Move(datei + ".weg", datei);
+            Assert.Contains("== MainActivity", Aktionen("yes", "tap reklamationAnpassenMenueButton"));
             var reklamation = Server.Daten.BDReklamationen.Single();
             Assert.Equal(("Karton eingedrückt", "LS-4711", tour.Tour.Id), (reklamation.Beschreibung, reklamation.Lieferscheinnummer, reklamation.BD_Touren_Id));
             using var foto = SKBitmap.Decode(Server.Daten.Reklamationsfotos[reklamation.Fotoname].FileData);

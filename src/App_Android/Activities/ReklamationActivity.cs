@@ -150,13 +150,13 @@ namespace App_Android.Activities
                 // back on the UI thread.
                 Task reklamationTask = new Task(() =>
                 {
-                    // Only the file name is kept while editing; the bytes are loaded just before
-                    // saving, after validation passed.
-                    if (!string.IsNullOrEmpty(_reklamation.Fotoname))
-                        _reklamation.Foto = ActivityHelper.GetFotoData(_reklamation.Fotoname);
-
                     try
                     {
+                        // Only the file name is kept while editing; the bytes are loaded just
+                        // before saving, after validation passed.
+                        if (!string.IsNullOrEmpty(_reklamation.Fotoname))
+                            _reklamation.Foto = ActivityHelper.GetFotoData(_reklamation.Fotoname);
+
                         erfolgreich = _service.SpeichereReklamation(_reklamation);
                     }
                     catch (Exception e)

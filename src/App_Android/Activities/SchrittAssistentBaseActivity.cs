@@ -176,16 +176,16 @@ namespace App_Android.Activities
 
                 Task zeiterfassungTask = new Task(() =>
                 {
+                    T gespeichert = null;
                     try
                     {
                         // SpeichereDaten returns the stored model; null means failure, the same as
-                        // an exception.
-                        DataModel = SpeichereDaten(DataModel);
+                        // an exception. A failure keeps DataModel, so the input can be saved again.
+                        gespeichert = SpeichereDaten(DataModel);
                     }
                     catch (Exception e)
                     {
                         ProcessError(e);
-                        DataModel = null;
                     }
 
                     RunOnUiThread(() =>
@@ -193,7 +193,7 @@ namespace App_Android.Activities
                         CloseProgressDialog();
                         // erfolgreich is reset here so that a failed save keeps the user on the
                         // current screen.
-                        if (DataModel == null)
+                        if (gespeichert == null)
                         {
                             erfolgreich = false;
                             ShowAlert(Resources.GetString(Resource.String.generierRueckmeldung_SpeichernFehlgeschlagen));
@@ -201,6 +201,7 @@ namespace App_Android.Activities
                         }
                         else
                         {
+                            DataModel = gespeichert;
                             SpeichernErfolgreich();
                         }
                         if (erfolgreich)

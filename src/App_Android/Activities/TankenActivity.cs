@@ -82,7 +82,7 @@ namespace App_Android.Activities
                 {
                     CloseProgressDialog();
                 });
-                _fuhrparkService.ProcessError(e);
+                _fuhrparkService?.ProcessError(e);
                 ShowAlert(e.Message);
             }
         }
@@ -172,7 +172,16 @@ namespace App_Android.Activities
 
         private void PrüfeLetzteBetankung(int fahrzeugID)
         {
-            BD_Tanken letzteBetankung = _fuhrparkService.GetLetzteBetankung(fahrzeugID);
+            BD_Tanken letzteBetankung = null;
+            try
+            {
+                letzteBetankung = _fuhrparkService.GetLetzteBetankung(fahrzeugID);
+            }
+            catch (Exception e)
+            {
+                _fuhrparkService.ProcessError(e);
+                ShowAlert(e.Message);
+            }
             RunOnUiThread(() =>
             {
                 CloseProgressDialog();
@@ -196,10 +205,12 @@ namespace App_Android.Activities
             kmStand.AfterTextChanged += delegate(object sender, AfterTextChangedEventArgs e)
             {
                 int wert;
-                // Empty, non-numeric or non-positive input leaves the previous valid reading in
-                // place instead of clearing it.
+                // Empty, non-numeric or non-positive input clears the reading, so saving asks for
+                // it again.
                 if (!string.IsNullOrEmpty(kmStand.Text) && int.TryParse(kmStand.Text, out wert) && wert > 0)
                     _aktuelleBetankung.KM_Stand_Betankung = wert;
+                else
+                    _aktuelleBetankung.KM_Stand_Betankung = 0;
 
                 AktualisiereVerbrauchUndKMStand();
             };

@@ -56,15 +56,15 @@ namespace App_Android.Logiken
             float scaleWidth = 1;
             float scaleheight = 1;
 
-            // Width is checked first, and only one factor is used for both axes. Example:
-            // 2048x1536 with a 1024 limit gives 0.5, so 1024x768. A limit of 0 or less skips that
-            // axis.
+            // Width is checked first, then the height after that factor, and only one factor is
+            // used for both axes. Example: 2048x1536 with a 1024 limit gives 0.5, so 1024x768. A
+            // limit of 0 or less skips that axis.
             if (loadedBitmap.Width > width && width > 0)
             {
                 scaleWidth = width / (float)loadedBitmap.Width;
                 scaleheight = scaleWidth;
             }
-            else if (loadedBitmap.Height > height && height > 0)
+            if (loadedBitmap.Height * scaleheight > height && height > 0)
             {
                 scaleheight = height / (float)loadedBitmap.Height;
                 scaleWidth = scaleheight;
@@ -77,8 +77,10 @@ namespace App_Android.Logiken
                 matrix.PostRotate(90);
 
             var resizedBitmap = Bitmap.CreateBitmap(loadedBitmap, 0, 0, loadedBitmap.Width, loadedBitmap.Height, matrix, true);
-            // The source is recycled once it has been copied into the scaled or rotated bitmap.
-            loadedBitmap.Recycle();
+            // The source is recycled once it has been copied into the scaled or rotated bitmap; an
+            // unchanged one comes back as the source itself and stays.
+            if (resizedBitmap != loadedBitmap)
+                loadedBitmap.Recycle();
 
             return resizedBitmap;
         }

@@ -207,14 +207,18 @@ namespace App_Android.Logiken
 
                 // FileMode.Create truncates Datei, so the bitmap must already be fully decoded
                 // when source and target are the same file.
-                FileStream stream = new FileStream(Datei.Path, FileMode.Create, FileAccess.Write);
-                bitmap.Compress(Bitmap.CompressFormat.Jpeg, _compressQuality, stream);
-                stream.Flush();
-                stream.Close();
+                using (FileStream stream = new FileStream(Datei.Path, FileMode.Create, FileAccess.Write))
+                {
+                    bitmap.Compress(Bitmap.CompressFormat.Jpeg, _compressQuality, stream);
+                    stream.Flush();
+                    stream.Close();
+                }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                _processException(ex);
+                // The caller reports the error and skips SetImage, so no name is added for a
+                // photo that was not written.
+                throw;
             }
         }
 
