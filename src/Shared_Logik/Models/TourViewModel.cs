@@ -198,9 +198,9 @@ namespace Shared_Logik.Models
                 return ErgebnisValidierung.KeinKunde;
 
 
-            // Activity 1 is the only one that needs a vehicle and a tour; every other activity
-            // only needs an existing tour id.
-            if (_tour.TätigkeitMitarbeiter.Taetigkeiten_Id == 1)
+            // The Tour activity is the only one that needs a vehicle and a tour; every other
+            // activity only needs an existing tour id.
+            if (_tour.TätigkeitMitarbeiter.Taetigkeiten_Id == (int)TaetigkeitEnum.Tour)
             {
 
                 if (_tour.Tour == null)
@@ -222,10 +222,10 @@ namespace Shared_Logik.Models
                 showProgressDialog.Invoke("Synchronisierung", "Daten werden geladen");
                 // The current tour id is passed so the server can leave this tour's own booking
                 // out of the check.
-                var result = serviceFuhrpark.IstFahrzeugVerfuegbar(_tour.Tour.Id, _tour.Tour.Fuhrpark_Id);
+                var fahrzeugVerfuegbar = serviceFuhrpark.IstFahrzeugVerfuegbar(_tour.Tour.Id, _tour.Tour.Fuhrpark_Id);
                 closeProgressDialog();
 
-                if (!result)
+                if (!fahrzeugVerfuegbar)
                     return ErgebnisValidierung.FahrzeugBlockiert;
 
 
@@ -241,10 +241,10 @@ namespace Shared_Logik.Models
                 if (_tour.TätigkeitTour.Tour_Id.Value > 0)
                 {
                     showProgressDialog.Invoke("Synchronisierung", "Daten werden geladen");
-                    var result2 = serviceZeit.IstSDTourVerfuegbar(_tour.Tour.Id, _tour.TätigkeitTour.Tour_Id.Value);
+                    var tourVerfuegbar = serviceZeit.IstSDTourVerfuegbar(_tour.Tour.Id, _tour.TätigkeitTour.Tour_Id.Value);
                     closeProgressDialog();
 
-                    if (!result2)
+                    if (!tourVerfuegbar)
                         return ErgebnisValidierung.SDTourBlockiert;
                 }
 
@@ -556,7 +556,7 @@ namespace Shared_Logik.Models
             if (tourId.HasValue)
             {
                 if (_tour.TätigkeitTour == null)
-                    _tour.TätigkeitTour = new BD_Taetigkeiten { Datum = _tour.TätigkeitMitarbeiter.Datum, Tour_TK = true, Taetigkeiten_Id = 18 };
+                    _tour.TätigkeitTour = new BD_Taetigkeiten { Datum = _tour.TätigkeitMitarbeiter.Datum, Tour_TK = true, Taetigkeiten_Id = (int)TaetigkeitEnum.Tourbegleitung };
 
                 _tour.TätigkeitTour.Tour_Id = tourId;
             }

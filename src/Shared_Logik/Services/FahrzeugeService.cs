@@ -35,7 +35,7 @@ namespace Shared_Logik.Services
             IList<SD_Fuhrpark> fahrzeuge;
             if (aktVersion.Item1)
             {
-                FuhrzeugeAktualisieren(aktVersion.Item2.Value);
+                FahrzeugeAktualisieren(aktVersion.Item2.Value);
             }
 
             fahrzeuge = _repositoryFuhrpark.Get();
@@ -43,7 +43,7 @@ namespace Shared_Logik.Services
             {
                 // Passing no timestamp leaves the stored update time unchanged, so the next call
                 // runs the version check again.
-                FuhrzeugeAktualisieren();
+                FahrzeugeAktualisieren();
                 fahrzeuge = _repositoryFuhrpark.Get();
             }
 
@@ -80,13 +80,13 @@ namespace Shared_Logik.Services
         /// The table is only recreated when the server returns at least one vehicle. An empty or
         /// failed response keeps the old cache and does not record a new update time.
         /// </summary>
-        private void FuhrzeugeAktualisieren(DateTime? letzteAktualisierung = null)
+        private void FahrzeugeAktualisieren(DateTime? letzteAktualisierung = null)
         {
             var request = CreateRequest(@"SDFuhrpark");
-            var response = RequestHandler.ExecuteRequest(request, ProcessError, "FuhrzeugeAktualisieren");
-            if (ProcessRestAPIResponse(response, false, "FuhrzeugeAktualisieren"))
+            var response = RequestHandler.ExecuteRequest(request, ProcessError, "FahrzeugeAktualisieren");
+            if (ProcessRestAPIResponse(response, false, "FahrzeugeAktualisieren"))
             {
-                var fahrzeuge = RequestHandler.GetResponseContent<List<SD_Fuhrpark>>(response, ProcessError, "FuhrzeugeAktualisieren");
+                var fahrzeuge = RequestHandler.GetResponseContent<List<SD_Fuhrpark>>(response, ProcessError, "FahrzeugeAktualisieren");
                 if (fahrzeuge != null && fahrzeuge.Count > 0)
                 {
                     // The table is dropped and rebuilt before the vehicles are inserted, so rows

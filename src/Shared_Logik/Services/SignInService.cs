@@ -23,13 +23,13 @@ namespace Shared_Logik.Services
             if (user != null)
             {
                 // The token and employee id are sent in the body and checked there.
-                var user2 = new AppServiceUser(user.Username)
+                var serviceUser = new AppServiceUser(user.Username)
                 {
                     MobileServiceAuthenticationToken = user.SignInToken,
                     MitarbeiterId = user.MitarbeiterId
                 };
                 var request = CreateRequest("ValidateToken", Method.POST);
-                request.Request.AddNewtonsoftJsonBody(user2);
+                request.Request.AddNewtonsoftJsonBody(serviceUser);
                 var response = RequestHandler.ExecuteRequest(request, ProcessError, nameof(CheckSignInState));
                 if (ProcessRestAPIResponse(response, false, nameof(CheckSignInState)))
                     deleteUser = !RequestHandler.GetResponseContent<bool>(response, ProcessError, nameof(CheckSignInState));
@@ -51,7 +51,7 @@ namespace Shared_Logik.Services
                 request.Request.AddParameter("password", password);
                 var response = RequestHandler.ExecuteRequest(request, ProcessError, nameof(SignIn));
 
-                IRestResponse response2 = null;
+                IRestResponse responseMitarbeiter = null;
                 LoginResponseModel loginModel = null;
                 SD_Mitarbeiter mitarbeiter = null;
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
@@ -64,9 +64,9 @@ namespace Shared_Logik.Services
                         request = CreateRequest("SDMitarbeiter/{id}/parameter", Method.GET, false);
                         request.Request.AddHeader("Authorization", $"Bearer {loginModel.access_token}");
                         request.Request.AddUrlSegment("id", loginModel.userName);
-                        response2 = RequestHandler.ExecuteRequest(request, ProcessError, nameof(SignIn));
-                        if (response2.StatusCode == System.Net.HttpStatusCode.OK)
-                            mitarbeiter = RequestHandler.GetResponseContent<SD_Mitarbeiter>(response2, ProcessError, nameof(SignIn));
+                        responseMitarbeiter = RequestHandler.ExecuteRequest(request, ProcessError, nameof(SignIn));
+                        if (responseMitarbeiter.StatusCode == System.Net.HttpStatusCode.OK)
+                            mitarbeiter = RequestHandler.GetResponseContent<SD_Mitarbeiter>(responseMitarbeiter, ProcessError, nameof(SignIn));
                     }
                 }
                 // Sign-in counts as successful only when both the token and the employee record
@@ -83,10 +83,10 @@ namespace Shared_Logik.Services
                         // called.
                         ShowError(LastError);
                     }
-                    else if (response2 != null && response2.ErrorException != null)
+                    else if (responseMitarbeiter != null && responseMitarbeiter.ErrorException != null)
                     {
-                        _lastErrorStatusCode = response2.StatusCode;
-                        _lastError = response2.ErrorException;
+                        _lastErrorStatusCode = responseMitarbeiter.StatusCode;
+                        _lastError = responseMitarbeiter.ErrorException;
                         ShowError(LastError);
                     }
                 }

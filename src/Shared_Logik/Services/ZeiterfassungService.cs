@@ -164,10 +164,10 @@ namespace Shared_Logik.Services
             var requestHandler = CreateRequest("AnzahlBDTouren/{id}", Method.GET, true);
             requestHandler.Request.AddUrlSegment("id", mitarbeiterId.ToString());
             requestHandler.Request.AddParameter("datum", datum.Date.ToString("yyyy-MM-dd"));
-            var restResponseGetOffeneTour = RequestHandler.ExecuteRequest(requestHandler, ProcessError, nameof(GetAnzahlBDTouren));
-            if (ProcessRestAPIResponse(restResponseGetOffeneTour, false, nameof(GetAnzahlBDTouren)))
+            var restResponse = RequestHandler.ExecuteRequest(requestHandler, ProcessError, nameof(GetAnzahlBDTouren));
+            if (ProcessRestAPIResponse(restResponse, false, nameof(GetAnzahlBDTouren)))
             {
-                return RequestHandler.GetResponseContent<int>(restResponseGetOffeneTour, ProcessError, nameof(GetAnzahlBDTouren));
+                return RequestHandler.GetResponseContent<int>(restResponse, ProcessError, nameof(GetAnzahlBDTouren));
             }
 
             return 0;
@@ -297,13 +297,13 @@ namespace Shared_Logik.Services
         {
             var requestHandler = CreateRequest("BDTourenAktuell/{id}", Method.GET, true);
             requestHandler.Request.AddUrlSegment("id", kundenId.ToString());
-            var restResponseGetTourdefinitionen = RequestHandler.ExecuteRequest(requestHandler, ProcessError, nameof(GetLaufendeTouren));
-            if (!ProcessRestAPIResponse(restResponseGetTourdefinitionen, false, nameof(GetLaufendeTouren)))
+            var restResponse = RequestHandler.ExecuteRequest(requestHandler, ProcessError, nameof(GetLaufendeTouren));
+            if (!ProcessRestAPIResponse(restResponse, false, nameof(GetLaufendeTouren)))
                 return new List<BD_TourenAktuell>();
 
             // A failed request or a null body both give an empty list, so callers never receive
             // null.
-            return (RequestHandler.GetResponseContent<List<BD_TourenAktuell>>(restResponseGetTourdefinitionen, ProcessError, nameof(GetLaufendeTouren)) ?? new List<BD_TourenAktuell>())
+            return (RequestHandler.GetResponseContent<List<BD_TourenAktuell>>(restResponse, ProcessError, nameof(GetLaufendeTouren)) ?? new List<BD_TourenAktuell>())
                 .OrderBy(t => t.Tourname)
                 .ToList();
         }
@@ -542,13 +542,12 @@ namespace Shared_Logik.Services
             {
                 settings = new List<EinstellungModel>();
             }
-            var daten = settings;
-            var eintrag = daten.FirstOrDefault(e => e.Id.Equals("letzteTaetigkeit"));
+            var eintrag = settings.FirstOrDefault(e => e.Id.Equals("letzteTaetigkeit"));
             // Ids of zero or below are stored as null, which clears the remembered value.
             SpeichereEinstellung(eintrag, "letzteTaetigkeit", taetigkeitenId > 0 ? taetigkeitenId : (int?)null);
-            eintrag = daten.FirstOrDefault(e => e.Id.Equals("letzterKunde"));
+            eintrag = settings.FirstOrDefault(e => e.Id.Equals("letzterKunde"));
             SpeichereEinstellung(eintrag, "letzterKunde", kundenId > 0 ? kundenId : (int?)null);
-            eintrag = daten.FirstOrDefault(e => e.Id.Equals("letzteTour"));
+            eintrag = settings.FirstOrDefault(e => e.Id.Equals("letzteTour"));
             // A tour is remembered only for a Tour activity with a positive tour id; any other
             // activity clears it.
             SpeichereEinstellung(eintrag, "letzteTour", taetigkeitenId == (int)TaetigkeitEnum.Tour && tourId > 0 ? tourId : (int?)null);
@@ -565,10 +564,9 @@ namespace Shared_Logik.Services
             {
                 settings = new List<EinstellungModel>();
             }
-            var einstellungen = settings;
-            var tk = einstellungen.FirstOrDefault(e => e.Id.Equals("letzteTaetigkeit"));
-            var kunde = einstellungen.FirstOrDefault(e => e.Id.Equals("letzterKunde"));
-            var letzteTour = einstellungen.FirstOrDefault(e => e.Id.Equals("letzteTour"));
+            var tk = settings.FirstOrDefault(e => e.Id.Equals("letzteTaetigkeit"));
+            var kunde = settings.FirstOrDefault(e => e.Id.Equals("letzterKunde"));
+            var letzteTour = settings.FirstOrDefault(e => e.Id.Equals("letzteTour"));
 
             // wenn ein gültiger Datensatz dann wird aus der Einstellungen Tätigkeit und Kunde kopiert
             if (tour.TätigkeitMitarbeiter.Taetigkeiten_Id <= 0 && tk != null)
