@@ -73,7 +73,7 @@ namespace App_Android.Activities
                     CloseProgressDialog();
                     RegisterNavigationButtons();
                     RegisterDatePickerDatum();
-                    RegisterBeladefotos(einstellungenFoto);
+                    RegisterFoto(einstellungenFoto);
                     RegisterBeschreibung();
                     RegisterLieferschein();
                     BarcodeHelper.RegisterBarcodeScanner(this, Resource.Id.reklamationAnpassenLieferscheinButton, Resource.Id.reklamationAnpassenLieferscheinnummer);
@@ -210,11 +210,11 @@ namespace App_Android.Activities
             return true;
         }
 
-        private void RegisterBeladefotos(Dictionary<string, int> einstellungenFoto)
+        private void RegisterFoto(Dictionary<string, int> einstellungenFoto)
         {
             // The "Reklamation" label is passed to FotoLogik; photo errors go through the tour
             // service's error handling and then to an alert.
-            _fotoLogik = new FotoLogik(this, "Reklamation", einstellungenFoto, ex => 
+            _fotoLogik = new FotoLogik(this, Konfiguration.FOTO_NAME_REKLAMATION, einstellungenFoto, ex => 
             {
                 _serviceTouren.ProcessError(ex);
                 ShowAlert(ex.Message);
@@ -259,9 +259,9 @@ namespace App_Android.Activities
 
         private void SetTourdaten(TourModel tour)
         {
-            // Only an open tour whose activity id is 1 is accepted; otherwise the screen closes
+            // Only an open tour of the Tour activity is accepted; otherwise the screen closes
             // back to the main menu after the alert.
-            if (tour == null || tour.TätigkeitMitarbeiter.Taetigkeiten_Id != 1)
+            if (tour == null || tour.TätigkeitMitarbeiter.Taetigkeiten_Id != (int)TaetigkeitEnum.Tour)
                 ShowAlert("Es konnten keine Tourdaten ermittelt werden.", () => StartMainActivity(false));
             else
                 _reklamation.BD_Touren_Id = tour.Tour.Id;

@@ -49,7 +49,7 @@ namespace App_Android.Activities
             base.OnActivityResult(requestCode, resultCode, data);
             // A result from the next step replaces DataModel only if it came back with Ok and
             // data; otherwise the current model stays.
-            if (requestCode == ResultCodeBackStep && (int)resultCode == (int)Result.Ok && data != null)
+            if (requestCode == ResultCodeBackStep && resultCode == Result.Ok && data != null)
                 RestoreObjectsFromIntent(data);
         }
 
@@ -174,7 +174,7 @@ namespace App_Android.Activities
             {
                 ShowProgressDialog("Daten werden gespeichert.", "Bitte warten...");
 
-                Task zeiterfassungTask = new Task(() =>
+                Task speichernTask = new Task(() =>
                 {
                     T gespeichert = null;
                     try
@@ -213,8 +213,8 @@ namespace App_Android.Activities
                         }
                     });
                 });
-                zeiterfassungTask.ConfigureAwait(false);
-                zeiterfassungTask.Start();
+                speichernTask.ConfigureAwait(false);
+                speichernTask.Start();
             }
         }
     }

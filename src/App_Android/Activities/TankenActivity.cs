@@ -36,9 +36,9 @@ namespace App_Android.Activities
             SetContentView(Resource.Layout.TankenLayout);
 
             ShowProgressDialog("Synchronisierung", "Daten werden geladen...");
-            Task reklamationTask = new Task(InitActivity);
-            reklamationTask.ConfigureAwait(false);
-            reklamationTask.Start();
+            Task initTask = new Task(InitActivity);
+            initTask.ConfigureAwait(false);
+            initTask.Start();
 
             HideKeyBoard();
         }
@@ -226,8 +226,7 @@ namespace App_Android.Activities
                 string text = string.IsNullOrEmpty(literEdit.Text) ? string.Empty : 
                     literEdit.Text.Replace(',', '.');
 
-                decimal wert;
-                wert = 0;
+                decimal wert = 0;
 
                 if (!string.IsNullOrEmpty(text))
                 {

@@ -187,7 +187,7 @@ namespace App_Android.Activities
             taetigkeitenSpinner.ItemSelected += (sender, e) =>
             {
                 SD_Taetigkeiten selTaetigkeit = taetigkeitenAdapter.GetItem(taetigkeitenSpinner.SelectedItemPosition);
-                // The activity with id 1 is the one where the vehicle and tour fields are visible.
+                // The Tour activity is the one where the vehicle and tour fields are visible.
                 // For it, LadeTouren offers tour definitions plus the special trip; otherwise it
                 // offers running tours.
                 AktuelleTour.TätigkeitId = selTaetigkeit?.Id ?? 0;
@@ -195,10 +195,10 @@ namespace App_Android.Activities
                 TextView fahrzeugLabel = FindViewById<TextView>(Resource.Id.labFahrzeug);
                 TextView tourLabel = FindViewById<TextView>(Resource.Id.labBDTour);
                 ImageView searchImage = FindViewById<ImageView>(Resource.Id.searchBDTour);
-                AutoCompleteTextView fahrzeugSpinner = FindViewById<AutoCompleteTextView>(Resource.Id.Kennzeichen);
-                ViewStates newState = AktuelleTour.TätigkeitId == 1 ? ViewStates.Visible : ViewStates.Gone;
+                AutoCompleteTextView fahrzeugAutoComplete = FindViewById<AutoCompleteTextView>(Resource.Id.Kennzeichen);
+                ViewStates newState = AktuelleTour.TätigkeitId == (int)TaetigkeitEnum.Tour ? ViewStates.Visible : ViewStates.Gone;
                 fahrzeugLabel.Visibility = newState;
-                fahrzeugSpinner.Visibility = newState;
+                fahrzeugAutoComplete.Visibility = newState;
                 tourLabel.Visibility = newState;
                 searchImage.Visibility = newState;
                 // The tours depend on the activity, so they are reloaded on every change, with the
@@ -289,7 +289,7 @@ namespace App_Android.Activities
                 // shown.
                 if (kundenId > 0 && AktuelleTour.TätigkeitId > 0)
                 {
-                    if (AktuelleTour.TätigkeitId == 1)
+                    if (AktuelleTour.TätigkeitId == (int)TaetigkeitEnum.Tour)
                     {
                         aktuelleAuswahlId = AktuelleTour.TourId;
                         touren = ServiceZeit.GetTourdefinitionen(kundenId, AktuelleTour.TourDatum.DayOfWeek, AktuelleTour.BDTourId);
@@ -299,8 +299,8 @@ namespace App_Android.Activities
                     }
                     else
                     {
-                        // For activities other than 1, the tour's Id field holds the BDTourId of a
-                        // running tour, not a tour definition.
+                        // For activities other than Tour, the tour's Id field holds the BDTourId of
+                        // a running tour, not a tour definition.
                         aktuelleAuswahlId = AktuelleTour.BDTourId;
                         var touren_aktuell = ServiceZeit.GetLaufendeTouren(kundenId);
                         touren = new List<SD_Touren>();
@@ -335,7 +335,7 @@ namespace App_Android.Activities
                             SD_Touren selTour = tourenAdapter.GetItem(tourSpinner.SelectedItemPosition);
                             // Depending on the activity, the selection goes to TourId or to
                             // BDTourId, and it also changes the target of the Next button.
-                            if (AktuelleTour.TätigkeitId == 1)
+                            if (AktuelleTour.TätigkeitId == (int)TaetigkeitEnum.Tour)
                             {
                                 AktuelleTour.TourId = selTour?.Id;
                                 if (selTour != null)

@@ -129,9 +129,9 @@ namespace App_Android.Activities
             {
                 // The barcode in the question is read by list position. The removal below uses
                 // e.Id, so position and id have to identify the same delivery note.
-                ShowQuestion(string.Format("Soll der Lieferschein \"{0}\" gelöscht werden?", AktuelleTour.Lieferscheine[e.Position].Barcode), lieferschein =>
+                ShowQuestion(string.Format("Soll der Lieferschein \"{0}\" gelöscht werden?", AktuelleTour.Lieferscheine[e.Position].Barcode), loeschen =>
                 {
-                    if (lieferschein)
+                    if (loeschen)
                     {
                         AktuelleTour.RemoveLieferschein(e.Id);
                         // The list's height is recalculated after every change, probably because

@@ -38,7 +38,7 @@ namespace App_Android.Logiken
         /// Decodes at full resolution, then scales proportionally and can rotate by 90°. The result
         /// is a new bitmap unless the early return applies.
         /// </summary>
-        public static Bitmap LoadAndResizeBitmap2(this string fileName, int width, int height, bool rotateNinetyDegrees = false)
+        public static Bitmap LoadAndScaleBitmap(this string fileName, int width, int height, bool rotateNinetyDegrees = false)
         {
             // First we get the the dimensions of the file on disk
             BitmapFactory.Options options = new BitmapFactory.Options { InJustDecodeBounds = true };

@@ -45,11 +45,11 @@ namespace App_Android.Logiken
                 || !fingerprintManager.HasEnrolledFingerprints)
                 return false;
 
-            var cryptoObjecHelper = new CryptoObjectHelper();
+            var cryptoObjectHelper = new CryptoObjectHelper();
 
             // Kept in a field so a successful match can stop the sensor.
             _cancellationSignal = new CancellationSignal();
-            fingerprintManager.Authenticate(cryptoObjecHelper.BuildCryptoObject(), 0, _cancellationSignal, this, null);
+            fingerprintManager.Authenticate(cryptoObjectHelper.BuildCryptoObject(), 0, _cancellationSignal, this, null);
             return true;
         }
 
@@ -62,7 +62,7 @@ namespace App_Android.Logiken
                 try
                 {
                     // Cipher worked so calculate the result that we expect
-                    var secret = result.CryptoObject.Cipher.DoFinal(SECRET_BYTES);
+                    result.CryptoObject.Cipher.DoFinal(SECRET_BYTES);
                     _cancellationSignal.Cancel();
                     Login();
                 }

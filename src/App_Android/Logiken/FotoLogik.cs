@@ -86,7 +86,7 @@ namespace App_Android.Logiken
         /// </summary>
         public static Java.IO.File CreateDirectoryForPictures()
         {
-            var dir = new Java.IO.File(Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures), "TorraRixApp");
+            var dir = new Java.IO.File(Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures), Konfiguration.FOTO_ORDNERNAME);
             if (!dir.Exists())
                 dir.Mkdirs();
 
@@ -198,11 +198,11 @@ namespace App_Android.Logiken
 
                 if (string.IsNullOrEmpty(filepath))
                 {
-                    bitmap = BitmapHelpers.LoadAndResizeBitmap2(Datei.Path, _maxWidth, _maxHeight, false);
+                    bitmap = BitmapHelpers.LoadAndScaleBitmap(Datei.Path, _maxWidth, _maxHeight, false);
                 }
                 else
                 {
-                    bitmap = BitmapHelpers.LoadAndResizeBitmap2(filepath, _maxWidth, _maxHeight, false);
+                    bitmap = BitmapHelpers.LoadAndScaleBitmap(filepath, _maxWidth, _maxHeight, false);
                 }
 
                 // FileMode.Create truncates Datei, so the bitmap must already be fully decoded
@@ -301,7 +301,7 @@ namespace App_Android.Logiken
                 // has no height yet, the width limit is 0, so only the height limit applies.
                 int width = imageView.Height;
 
-                Bild = BitmapHelpers.LoadAndResizeBitmap2(Datei.Path, width, height, false);
+                Bild = BitmapHelpers.LoadAndScaleBitmap(Datei.Path, width, height, false);
 
                 if (Bild != null)
                 {
