@@ -188,37 +188,30 @@ namespace App_Android.Logiken
 
         /// <summary>
         /// Without a filepath the camera file is recompressed in place. With a filepath the gallery
-        /// source is read and written to Datei, and the source itself is not changed.
+        /// source is read and written to Datei, and the source itself is not changed. Errors go to
+        /// the caller, which reports them and skips SetImage, so no name is added for a photo that
+        /// was not written.
         /// </summary>
         private void CompressBitMap(string filepath = null)
         {
-            try
+            Bitmap bitmap;
+
+            if (string.IsNullOrEmpty(filepath))
             {
-                Bitmap bitmap;
-
-                if (string.IsNullOrEmpty(filepath))
-                {
-                    bitmap = BitmapHelpers.LoadAndScaleBitmap(Datei.Path, _maxWidth, _maxHeight, false);
-                }
-                else
-                {
-                    bitmap = BitmapHelpers.LoadAndScaleBitmap(filepath, _maxWidth, _maxHeight, false);
-                }
-
-                // FileMode.Create truncates Datei, so the bitmap must already be fully decoded
-                // when source and target are the same file.
-                using (FileStream stream = new FileStream(Datei.Path, FileMode.Create, FileAccess.Write))
-                {
-                    bitmap.Compress(Bitmap.CompressFormat.Jpeg, _compressQuality, stream);
-                    stream.Flush();
-                    stream.Close();
-                }
+                bitmap = BitmapHelpers.LoadAndScaleBitmap(Datei.Path, _maxWidth, _maxHeight, false);
             }
-            catch (Exception)
+            else
             {
-                // The caller reports the error and skips SetImage, so no name is added for a
-                // photo that was not written.
-                throw;
+                bitmap = BitmapHelpers.LoadAndScaleBitmap(filepath, _maxWidth, _maxHeight, false);
+            }
+
+            // FileMode.Create truncates Datei, so the bitmap must already be fully decoded
+            // when source and target are the same file.
+            using (FileStream stream = new FileStream(Datei.Path, FileMode.Create, FileAccess.Write))
+            {
+                bitmap.Compress(Bitmap.CompressFormat.Jpeg, _compressQuality, stream);
+                stream.Flush();
+                stream.Close();
             }
         }
 
